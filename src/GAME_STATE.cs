@@ -1,0 +1,4 @@
+public enum GAME_STATE
+{
+    WAITING_USER_SWAP
+}
