@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap ad SDK (Heyzap): there is no ad network. A fetched format is available
 // at once; showing it prints a line and fires the events the SDK would, and uses it up.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Heyzap
@@ -9,10 +10,16 @@ namespace Heyzap
         public delegate void NetworkCallbackListener(string network, string callback);
 
         static NetworkCallbackListener networkListener;
+        internal static readonly HashSet<string> fetched = new HashSet<string>();
 
         public static void SetNetworkCallbackListener(NetworkCallbackListener listener) => networkListener = listener;
 
-        public static void Start(string publisherId, int options) => Debug.Log("Heyzap: started for publisher " + publisherId);
+        // A new start has nothing fetched yet.
+        public static void Start(string publisherId, int options)
+        {
+            fetched.Clear();
+            Debug.Log("Heyzap: started for publisher " + publisherId);
+        }
 
         public static void HideDebugLogs() { }
 
@@ -31,26 +38,24 @@ namespace Heyzap
         public delegate void AdDisplayListener(string adState, string adTag);
 
         protected static AdDisplayListener listener;
-        static bool available;
 
         public static void SetDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
 
         public static void Fetch()
         {
-            available = true;
+            HeyzapAds.fetched.Add(typeof(TFormat).Name);
             listener?.Invoke("available", "default");
         }
 
-        public static bool IsAvailable() => available;
+        public static bool IsAvailable() => HeyzapAds.fetched.Contains(typeof(TFormat).Name);
 
         protected static void ShowAd(string format, params string[] states)
         {
-            if (!available)
+            if (!HeyzapAds.fetched.Remove(typeof(TFormat).Name))
             {
                 listener?.Invoke("failed", "default");
                 return;
             }
-            available = false;
             HeyzapAds.Shown(format);
             foreach (var state in states)
                 listener?.Invoke(state, "default");
