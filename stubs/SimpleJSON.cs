@@ -1,5 +1,4 @@
 // Stand-in for SimpleJSON: the part of its JSONNode that the game reads, on System.Text.Json.
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -19,8 +18,7 @@ namespace SimpleJSON
 
         public JSONNode this[string key] => element.TryGetProperty(key, out var value) ? new JSONNode(value) : null;
 
-        public int Count => element.ValueKind == JsonValueKind.Array ? element.GetArrayLength()
-            : element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
+        public int Count => element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0;
 
         public string Value => element.ToString();
     }
