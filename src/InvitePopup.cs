@@ -124,9 +124,8 @@ public class InvitePopup : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// If fewer toggles are on than the minimum needed for a reward, the changed toggle is flipped
-	/// back. Setting isOn raises onValueChanged again, so this method runs a second time with the
-	/// new state.
+	/// If fewer toggles are on than the minimum needed for a reward, a toggle just turned off is
+	/// turned back on. Setting isOn raises onValueChanged again; that second run finds it on.
 	/// </summary>
 	private void CheckToggle(UnityEngine.UI.Toggle _toggle)
 	{
@@ -139,7 +138,7 @@ public class InvitePopup : MonoBehaviour {
 			}
 		}
 
-		if(toogleTrueNumber < ManagerFacebook.instance.minimFriendsToBeRewarded)
+		if(!_toggle.isOn && toogleTrueNumber < ManagerFacebook.instance.minimFriendsToBeRewarded)
 		{
 			_toggle.isOn = !_toggle.isOn;
 		}

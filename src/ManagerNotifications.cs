@@ -59,9 +59,8 @@ public class ManagerNotifications : MonoBehaviour {
         } 
         else if (instance != this) 
         {
-            // This path does not return, so a duplicate still initialises UTNotifications and
-            // calls DontDestroyOnLoad before it is destroyed.
             Destroy(gameObject);
+            return;
         }
 
         Manager.Instance.Initialize(false, 0, false);

@@ -10,8 +10,10 @@ public static class UserImage_Extension
 
 	public static IEnumerator LoadUserImage(string _url, Image _image){
 
-		WWW www = new WWW(_url);
+		using WWW www = new WWW(_url);
 		yield return www;
+		if (www.error != null)
+			yield break;
 
 		var spr = Sprite.Create(
 			www.texture,
@@ -26,8 +28,10 @@ public static class UserImage_Extension
 	}
 	public static IEnumerator LoadUserImage(string _url, Image _image, int width, int height){
 
-		WWW www = new WWW(_url);
+		using WWW www = new WWW(_url);
 		yield return www;
+		if (www.error != null)
+			yield break;
 
 		// Width and height must fit inside the downloaded texture, since the rect starts at its
 		// bottom-left corner.

@@ -383,7 +383,7 @@ namespace UnityEngine
     }
 
     // Loads the URL when made: file:// from disk, http(s) over the network.
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly byte[] bytes;
@@ -399,6 +399,8 @@ namespace UnityEngine
                 error = exception.GetBaseException().Message;
             }
         }
+
+        public void Dispose() { }
 
         public string error { get; }
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);

@@ -92,6 +92,18 @@ public class FacebookTests : SceneTest
     }
 
     [Fact]
+    public void FewerFriendsThanTheMinimumStayTicked()
+    {
+        Start();
+        Friends(1);
+        LogIn();
+        Click(Gifts + "InviteButton");
+        var toggle = FriendRows()[0].Find("Friend_Toggle").GetComponent<Toggle>();
+        toggle.isOn = false;
+        Assert.True(toggle.isOn);
+    }
+
+    [Fact]
     public void NoFriendsShowsTheAlert()
     {
         Start();
