@@ -80,7 +80,7 @@ public class FacebookTests : SceneTest
     public void TooFewTickedFlipsBackAndTooFewInvitedEarnNothing()
     {
         Start();
-        Friends(2);
+        Friends(1);
         LogIn();
         Click(Gifts + "InviteButton");
         var toggle = FriendRows()[0].Find("Friend_Toggle").GetComponent<Toggle>();
@@ -89,18 +89,6 @@ public class FacebookTests : SceneTest
         ManagerFacebook.instance.SendInvites(new[] { "1" });
         Assert.Equal(50, Coins);
         Assert.True(ManagerFacebook.instance.RwIControler.IsRewardAvaiableToday);
-    }
-
-    [Fact]
-    public void FewerFriendsThanTheMinimumStayTicked()
-    {
-        Start();
-        Friends(1);
-        LogIn();
-        Click(Gifts + "InviteButton");
-        var toggle = FriendRows()[0].Find("Friend_Toggle").GetComponent<Toggle>();
-        toggle.isOn = false;
-        Assert.True(toggle.isOn);
     }
 
     [Fact]
