@@ -89,7 +89,7 @@ public class InvitePopup : MonoBehaviour {
 		{
 			foreach(FacebookUserFriend userFriend in facebookUserFriends)
 			{
-				GameObject friendItemGO = Instantiate(GUIInviteFriendPref) as GameObject;
+				GameObject friendItemGO = Instantiate(GUIInviteFriendPref);
 
 				var friendNameGO = friendItemGO.transform.FindChild("FriendName_Text")
 										 .GetComponent<UnityEngine.UI.Text>();
