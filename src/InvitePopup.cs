@@ -102,9 +102,7 @@ public class InvitePopup : MonoBehaviour {
 				// The toggle is stored on the friend so that CheckToggle and ContinueEventButton
 				// can read its state later.
 				userFriend.ToggleSelected = friendToggleGO;
-				// Copied into a local so the listener captures this row's toggle.
-				var toggle = friendToggleGO;
-				friendToggleGO.onValueChanged.AddListener((bool Toggle) => {CheckToggle(toggle);});
+				friendToggleGO.onValueChanged.AddListener((bool Toggle) => {CheckToggle(friendToggleGO);});
 
 				StartCoroutine(UserImage_Extension.LoadUserImage(userFriend.UrlImage, friendImageGO));
 
